@@ -165,6 +165,7 @@ public class LBARObject : MonoBehaviour
 
 
 		if (PlayerPrefs.HasKey ("initialHeading")) {
+			initialHeading = PlayerPrefs.GetFloat ("initialHeading");
 		}
 
 		transform.eulerAngles = new Vector3 (initialRotationX, initialRotationY - initialHeading, initialRotationZ);

@@ -1,0 +1,4 @@
+// Imported by LBARObject; it holds nothing yet.
+namespace LBARConstants
+{
+}
