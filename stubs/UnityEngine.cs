@@ -25,13 +25,13 @@ namespace UnityEngine
 			frameCount++;
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			foreach (MonoBehaviour c in Live())
+			foreach (MonoBehaviour c in Live().OfType<MonoBehaviour>().ToList())
 				if (!c.started && c.live) {
 					c.started = true;
 					if (Send(c, "Start") is IEnumerator routine)
 						c.StartCoroutine(routine);
 				}
-			foreach (MonoBehaviour c in Live())
+			foreach (MonoBehaviour c in Live().OfType<MonoBehaviour>().ToList())
 				if (c.started && c.live)
 					Send(c, "Update");
 			foreach (Coroutine co in coroutines.ToArray())
@@ -43,7 +43,7 @@ namespace UnityEngine
 		/// Runs frames for the given seconds of game time.
 		public static void Run(float seconds, float deltaTime = 1f / 30f)
 		{
-			for (float t = 0; t < seconds; t += deltaTime)
+			for (int frames = (int)Math.Round(seconds / deltaTime); frames > 0; frames--)
 				Frame(deltaTime);
 		}
 
@@ -72,9 +72,10 @@ namespace UnityEngine
 			coroutines.Clear();
 		}
 
-		static List<MonoBehaviour> Live()
+		/// The components of the active objects.
+		internal static IEnumerable<Component> Live()
 		{
-			return objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+			return objects.Where(o => o.activeSelf).SelectMany(o => o.components);
 		}
 
 		/// The component's method for a message, private ones too, as Unity finds it; null where it has none.
@@ -111,7 +112,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			return Engine.objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+			return Engine.Live().OfType<T>().FirstOrDefault();
 		}
 	}
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Vuforia;
 using Xunit;
@@ -87,10 +86,10 @@ public class TrackingTests : HostTest
 		Engine.Frame();
 		target.SetStatus(TrackableBehaviour.Status.LIMITED);
 		Engine.Frame();
-		Assert.NotEqual("S03Butterflies", SceneManager.GetActiveScene().name);
+		Assert.NotEqual("S03Butterflies", ActiveScene);
 		target.SetStatus(TrackableBehaviour.Status.DETECTED);
 		Engine.Frame();
-		Assert.Equal("S03Butterflies", SceneManager.GetActiveScene().name);
+		Assert.Equal("S03Butterflies", ActiveScene);
 	}
 
 	[Fact]
