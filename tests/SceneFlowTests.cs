@@ -115,30 +115,24 @@ public class SceneFlowTests : HostTest
 	{
 		Add<InputField>("MD");
 		StartScript start = Add<StartScript>("Start");
-		start.StartScene("S02Snake");
-		Engine.Frame();
-		Assert.Equal("IntroLBARScene", ActiveScene);
+		Opens("IntroLBARScene", () => start.StartScene("S02Snake"));
 		Assert.Equal("S02Snake", PlayerPrefs.GetString("LBARScene"));
-		start.ReturnToStart();
-		Engine.Frame();
-		Assert.Equal("Start", ActiveScene);
-		start.StartAnyScene("A01Map");
-		Engine.Frame();
-		Assert.Equal("A01Map", ActiveScene);
-		start.OpenSceneList();
-		Engine.Frame();
-		Assert.Equal("Start", ActiveScene);
-		start.StartLBAR("");
-		Engine.Frame();
-		Assert.Equal("InitLBARScene", ActiveScene);
+		Opens("Start", start.ReturnToStart);
+		Opens("A01Map", () => start.StartAnyScene("A01Map"));
+		Opens("Start", start.OpenSceneList);
+		Opens("InitLBARScene", () => start.StartLBAR(""));
 
 		// StartAR opens only the visitor centre's overlay; any other name is stored.
-		start.StartAR("S01Cassowary");
-		Engine.Frame();
-		Assert.Equal("InitLBARScene", ActiveScene);
+		Opens("InitLBARScene", () => start.StartAR("S01Cassowary"));
 		Assert.Equal("S01Cassowary", PlayerPrefs.GetString("LBARScene"));
-		start.StartAR("A00VisitorCentreImageOverlay");
+		Opens("A00VisitorCentreImageOverlay", () => start.StartAR("A00VisitorCentreImageOverlay"));
+	}
+
+	/// Presses the button and runs the frame at whose end the scene changes.
+	static void Opens(string scene, System.Action press)
+	{
+		press();
 		Engine.Frame();
-		Assert.Equal("A00VisitorCentreImageOverlay", ActiveScene);
+		Assert.Equal(scene, ActiveScene);
 	}
 }
