@@ -68,7 +68,6 @@ namespace UnityEngine
 		{
 			foreach (GameObject o in objects.ToArray())
 				o.Destroy();
-			objects.Clear();
 			coroutines.Clear();
 		}
 
