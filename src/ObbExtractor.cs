@@ -42,8 +42,14 @@ public class ObbExtractor : MonoBehaviour{
 			WWW www = new WWW(uri);
 			// Wait for the download to finish
 			yield return www;
-			Debug.Log ("Calling Save()");
-			Save(www, outputFilePath);
+			// A failed read holds no dataset, so any earlier copy is kept.
+			if (!string.IsNullOrEmpty (www.error)) {
+				Debug.LogError ("Could not read " + uri + ": " + www.error);
+			} else {
+				Debug.Log ("Calling Save()");
+				Save(www, outputFilePath);
+			}
+			www.Dispose ();
 			yield return new WaitForEndOfFrame();
 		}
 
@@ -54,6 +60,8 @@ public class ObbExtractor : MonoBehaviour{
 		AndroidJavaClass androidClass = new AndroidJavaClass("com.welsalin.dalritra.UnityPlayerActivity");
 		AndroidJavaObject androidActivity = androidClass.GetStatic<AndroidJavaObject>("context");
 		androidActivity.Call("obbFileMoveFinished", new object[]{""});
+		androidActivity.Dispose ();
+		androidClass.Dispose ();
 
 		SceneManager.LoadScene ("IntroLBARScene");
 	}

@@ -39,9 +39,11 @@ public class StartScript : MonoBehaviour
 	public void SetMD()
 	{
 		// If the input parses into a float...
-		if (float.TryParse(MD.text, NumberStyles.Any, CultureInfo.CurrentCulture, out LBARGlobalSettings.GetInstance.magneticDeclination))
+		float md;
+		if (float.TryParse(MD.text, NumberStyles.Any, CultureInfo.CurrentCulture, out md))
 		{
-			// ...save that value to the list of saved values.
+			// ...set it and save that value to the list of saved values.
+			LBARGlobalSettings.GetInstance.magneticDeclination = md;
 			PlayerPrefs.SetFloat("MD", LBARGlobalSettings.GetInstance.magneticDeclination);
 		}
 	}

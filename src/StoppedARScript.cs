@@ -35,6 +35,8 @@ public class StoppedARScript : MonoBehaviour
         // SetActive calls below fail.
         replayButton = GameObject.Find("Replay");
         unlockButton = GameObject.Find("Unlock");
+        // Hidden until the time limit is found to be the cause below.
+        replayButton.SetActive(false);
 
         // If in debug mode, display the unlock button
         if (LBARGlobalSettings.GetInstance.debugMode)

@@ -284,6 +284,9 @@ namespace UnityEngine
 			else
 				error = "File not found: " + path;
 		}
+
+		/// Nothing native is held here.
+		public void Dispose() { }
 	}
 
 	public static class Time
@@ -378,6 +381,9 @@ namespace UnityEngine
 		{
 			Debug.Log(javaName + "." + methodName + "(" + string.Join(", ", args) + ")");
 		}
+
+		/// No Java reference is held here.
+		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -39,6 +39,13 @@ public class SceneFlowTests : HostTest
 		Assert.Equal("<xml/>", File.ReadAllText(Path.Combine(root, "Data", "Vuforia", "Dalritra.xml")));
 		Assert.Contains("obbFileMoveFinished", log.ToString());
 		Assert.Equal("IntroLBARScene", ActiveScene);
+
+		// A file that can't be read leaves the earlier copy as it was.
+		File.Delete(Path.Combine(Application.streamingAssetsPath, "Vuforia", "Dalritra.xml"));
+		Add<ObbExtractor>("ObbExtractor");
+		Engine.Run(0.5f);
+		Assert.Equal("<xml/>", File.ReadAllText(Path.Combine(root, "Data", "Vuforia", "Dalritra.xml")));
+		Assert.Contains("Error: ", log.ToString());
 		Directory.Delete(root, true);
 	}
 
