@@ -54,7 +54,7 @@ public class HideAndShow : MonoBehaviour, ITrackableEventHandler {
             // The camera must carry DisableVuforiaTracking.
             cam.GetComponent<DisableVuforiaTracking>().targetLocked = true;
             Vector3 totravel = Camera.main.transform.position - mTrackableBehaviour.transform.position;
-            float dist = (float)totravel.magnitude;
+            float dist = totravel.magnitude;
             // Distance is truncated to whole units, e.g. 2.7 becomes 2; the receiver needs
             // StartARAnimation(int).
             objectToSwitchOn.SendMessage("StartARAnimation", (int)dist);

@@ -348,16 +348,10 @@ public class LBARObject : MonoBehaviour
 	/// </summary>
 	public double ComputeBearing(double lat1, double lon1, double lat2, double lon2) {
 
-		double la1 =  lat1;
-		double lo1 =  lon1;
-		double la2 =  lat2;
-		double lo2 =  lon2;
-
-
-		float y = Mathf.Sin (degreeToRadian(lo2-lo1)) * Mathf.Cos (degreeToRadian(la2));
-		float x = Mathf.Cos (degreeToRadian(la1)) * Mathf.Sin (degreeToRadian(la2)) - Mathf.Sin (degreeToRadian(la1)) * Mathf.Cos (degreeToRadian(la2)) * Mathf.Cos (degreeToRadian(lo2-lo1));
+		float y = Mathf.Sin (degreeToRadian(lon2-lon1)) * Mathf.Cos (degreeToRadian(lat2));
+		float x = Mathf.Cos (degreeToRadian(lat1)) * Mathf.Sin (degreeToRadian(lat2)) - Mathf.Sin (degreeToRadian(lat1)) * Mathf.Cos (degreeToRadian(lat2)) * Mathf.Cos (degreeToRadian(lon2-lon1));
 		float bearing = Mathf.Atan2 (y, x);
-		bearing = (float)radianToDegree (bearing);
+		bearing = radianToDegree (bearing);
 
 		return bearing;
 	}
