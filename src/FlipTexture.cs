@@ -6,10 +6,6 @@ using UnityEngine;
 /// </summary>
 public class FlipTexture : MonoBehaviour
 {
-    public FlipTexture()
-    {
-    }
-
     // Use this for initialization
     void Start()
     {
